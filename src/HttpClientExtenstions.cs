@@ -46,7 +46,7 @@ public static class HttpClientExtenstions
                 // and is reported through the catch.
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(responseString);
                 
-                return CommonApiResponse<TReturn>.CreateError(errorResult?.Data != null ? errorResult.Data.Detail : errorResult?.ErrorMessage ?? "Unknown error", (int?)httpResponse.StatusCode);
+                return CommonApiResponse<TReturn>.CreateError((errorResult?.Data != null ? errorResult.Data.Detail : errorResult?.ErrorMessage) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)
@@ -76,7 +76,7 @@ public static class HttpClientExtenstions
             {
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(responseString);
                 
-                return CommonApiResponse<TReturn>.CreateError(errorResult?.Data != null ? errorResult.Data.Detail : errorResult?.ErrorMessage ?? "Unknown error", (int?)httpResponse.StatusCode);
+                return CommonApiResponse<TReturn>.CreateError((errorResult?.Data != null ? errorResult.Data.Detail : errorResult?.ErrorMessage) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)
@@ -114,7 +114,7 @@ public static class HttpClientExtenstions
             else
             {
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(await httpResponse.Content.ReadAsStringAsync());
-                return CommonApiResponse<T>.CreateError(errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail, (int?)httpResponse.StatusCode);
+                return CommonApiResponse<T>.CreateError((errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)
@@ -142,7 +142,7 @@ public static class HttpClientExtenstions
             else
             {
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(await httpResponse.Content.ReadAsStringAsync());
-                return CommonApiResponse<T>.CreateError(errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail, (int?)httpResponse.StatusCode);
+                return CommonApiResponse<T>.CreateError((errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)
@@ -166,7 +166,7 @@ public static class HttpClientExtenstions
             else
             {
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(await httpResponse.Content.ReadAsStringAsync());
-                return CommonApiResponse<TReturn>.CreateError(errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail, (int?)httpResponse.StatusCode);
+                return CommonApiResponse<TReturn>.CreateError((errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)
@@ -188,7 +188,7 @@ public static class HttpClientExtenstions
             // limit is shorter wins. Cancellation surfaces as an exception and becomes an error
             // response.
             var _timeout = TimeSpan.FromSeconds(10000);
-            var tokenSource = new System.Threading.CancellationTokenSource(_timeout);
+            using var tokenSource = new System.Threading.CancellationTokenSource(_timeout);
             var httpResponse = await http.PostAsync(url, value, tokenSource.Token);
 
             if (httpResponse.IsSuccessStatusCode)
@@ -196,7 +196,7 @@ public static class HttpClientExtenstions
             else
             {
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(await httpResponse.Content.ReadAsStringAsync());
-                return CommonApiResponse<TReturn>.CreateError(errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail, (int?)httpResponse.StatusCode);
+                return CommonApiResponse<TReturn>.CreateError((errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)
@@ -221,7 +221,7 @@ public static class HttpClientExtenstions
             }
 
             var _timeout = TimeSpan.FromSeconds(10000);
-            var tokenSource = new System.Threading.CancellationTokenSource(_timeout);
+            using var tokenSource = new System.Threading.CancellationTokenSource(_timeout);
             var httpResponse = await http.PostAsync(url, value, tokenSource.Token);
 
             if (httpResponse.IsSuccessStatusCode)
@@ -229,7 +229,7 @@ public static class HttpClientExtenstions
             else
             {
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(await httpResponse.Content.ReadAsStringAsync());
-                return CommonApiResponse<TReturn>.CreateError(errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail, (int?)httpResponse.StatusCode);
+                return CommonApiResponse<TReturn>.CreateError((errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)
@@ -259,7 +259,7 @@ public static class HttpClientExtenstions
             else
             {
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(await httpResponse.Content.ReadAsStringAsync());
-                return CommonApiResponse<TReturn>.CreateError(errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail, (int?)httpResponse.StatusCode);
+                return CommonApiResponse<TReturn>.CreateError((errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)
@@ -287,7 +287,7 @@ public static class HttpClientExtenstions
             else
             {
                 var errorResult = JsonConvert.DeserializeObject<CommonApiResponse<ApiError>>(await httpResponse.Content.ReadAsStringAsync());
-                return CommonApiResponse<TReturn>.CreateError(errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail, (int?)httpResponse.StatusCode);
+                return CommonApiResponse<TReturn>.CreateError((errorResult.Data == null ? errorResult.ErrorMessage : errorResult.Data.Detail) ?? "Unknown error", (int?)httpResponse.StatusCode);
             }
         }
         catch (Exception ex)

@@ -21,14 +21,14 @@ public static class PredicateBuilder
               (Expression.OrElse(expr1.Body, invokedExpr), expr1.Parameters);
     }
 
-    /// <summary>Creates a predicate expression from the specified lambda expressions by performing an OR compound assignment</summary>
+    /// <summary>Creates a predicate expression from the specified lambda expressions by performing the OR of a compound assignment, without assigning</summary>
     public static Expression<Func<T, bool>> OrAssign<T>(this Expression<Func<T, bool>> expr1, Expression<Func<T, bool>> expr2)
     {
-        // Expression.OrAssign needs an assignable left operand. A body that is not a parameter,
-        // member or index expression, such as the constant from True<T>(), throws here.
+        // Like |=, both sides are always evaluated; nothing is assigned, so any body works and the
+        // tested object is left unchanged.
         var invokedExpr = Expression.Invoke(expr2, expr1.Parameters.Cast<Expression>());
         return Expression.Lambda<Func<T, bool>>
-              (Expression.OrAssign(expr1.Body, invokedExpr), expr1.Parameters);
+              (Expression.Or(expr1.Body, invokedExpr), expr1.Parameters);
     }
 
     /// <summary>Creates a predicate expression from the specified lambda expressions by performing a bitwise OR semantics</summary>

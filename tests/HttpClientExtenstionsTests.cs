@@ -64,14 +64,18 @@ public class HttpClientExtenstionsTests
 
     [Theory]
     [MemberData(nameof(HelperNames))]
-    public async Task Error_status_gives_the_detail_else_the_message_and_the_code(string helper)
+    public async Task Error_status_gives_the_detail_else_the_message_else_unknown_error_and_the_code(string helper)
     {
         var (withDetail, _) = await Call(helper, HttpStatusCode.BadRequest, """{"Data":{"Detail":"bad input"},"ErrorMessage":"ignored"}""");
         var (withMessage, _) = await Call(helper, HttpStatusCode.NotFound, """{"ErrorMessage":"not here"}""");
+        var (problem, _) = await Call(helper, HttpStatusCode.BadRequest, """{"title":"Bad Request","status":400}""");
+        var (noDetail, _) = await Call(helper, HttpStatusCode.Conflict, """{"Data":{"Title":"Conflict"}}""");
 
         Assert.Equal(("bad input", 400), (withDetail.ErrorMessage, withDetail.Code));
         Assert.Equal(("not here", 404), (withMessage.ErrorMessage, withMessage.Code));
-        Assert.False(withDetail.Success || withMessage.Success);
+        Assert.Equal(("Unknown error", 400), (problem.ErrorMessage, problem.Code));
+        Assert.Equal(("Unknown error", 409), (noDetail.ErrorMessage, noDetail.Code));
+        Assert.False(withDetail.Success || withMessage.Success || problem.Success || noDetail.Success);
     }
 
     [Theory]

@@ -15,8 +15,10 @@ public class PredicateBuilderTests
     }
 
     [Fact]
-    public void OrAssign_on_a_constant_body_throws()
+    public void OrAssign_tests_either_side_of_a_chain()
     {
-        Assert.Throws<ArgumentException>(() => PredicateBuilder.True<int>().OrAssign(x => x > 1));
+        var outer = PredicateBuilder.False<int>().OrAssign(x => x < 2).OrAssign(x => x > 4).Compile();
+
+        Assert.Equal(new[] { 1, 5, 6 }, Numbers.Where(outer));
     }
 }

@@ -47,12 +47,13 @@ public class SecretProtectorTests
     }
 
     [Fact]
-    public void Key_is_32_base64_bytes_used_as_is_or_a_hashed_passphrase()
+    public void Key_is_32_base64_bytes_used_as_is_or_a_hashed_passphrase_and_never_blank()
     {
         var raw = RandomNumberGenerator.GetBytes(32);
 
         Assert.Equal("s3cret", Open(raw, new SecretProtector(Convert.ToBase64String(raw)).Protect("s3cret")));
         Assert.Equal("s3cret", Open(SHA256.HashData("pass"u8), new SecretProtector("pass").Protect("s3cret")));
-        Assert.Equal("s3cret", new SecretProtector(SecretProtector.DevFallbackKey).Unprotect(new SecretProtector(" ").Protect("s3cret")));
+        Assert.ThrowsAny<ArgumentException>(() => new SecretProtector(" "));
+        Assert.ThrowsAny<ArgumentException>(() => new SecretProtector(null));
     }
 }

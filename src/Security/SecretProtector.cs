@@ -20,17 +20,17 @@ public sealed class SecretProtector
     private const int NonceSize = 12;   // GCM standard.
     private const int TagSize = 16;     // GCM standard.
 
-    // Dev fallback so an unconfigured environment still round-trips.
-    // Production must set a real key.
+    // Kept for callers that name it. The constructor never falls back to it.
     public const string DevFallbackKey = "DEV_FALLBACK_KEY_PLACEHOLDER";
 
     private readonly byte[] _key;
 
     public SecretProtector(string key)
     {
-        // A null or blank key silently uses DevFallbackKey. Values protected that way decrypt
-        // wherever the same fallback is in effect.
-        _key = DeriveKey(string.IsNullOrWhiteSpace(key) ? DevFallbackKey : key);
+        // A null or blank key throws, so an unconfigured environment never uses a key that is
+        // written in the code.
+        ArgumentException.ThrowIfNullOrWhiteSpace(key);
+        _key = DeriveKey(key);
     }
 
     public string Protect(string plaintext)
