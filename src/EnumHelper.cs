@@ -20,7 +20,7 @@ namespace Sailor.AI.Shared
         {
             // Cast<int> unboxes each value as int, so an enum whose underlying type is not int
             // throws InvalidCastException.
-            return Enum.GetValues<T>().Cast<int>().Contains((int)Number);
+            return Enum.GetValues<T>().Cast<int>().Contains(Number);
         }
         public static bool IsNumberValidEnumValue<T>(object EnumValue) where T : struct, Enum
         {

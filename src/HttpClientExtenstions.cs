@@ -187,8 +187,7 @@ public static class HttpClientExtenstions
             // 10000 seconds is about 2 h 47 min. HttpClient.Timeout still applies, and whichever
             // limit is shorter wins. Cancellation surfaces as an exception and becomes an error
             // response.
-            var _timeout = TimeSpan.FromSeconds(10000);
-            using var tokenSource = new System.Threading.CancellationTokenSource(_timeout);
+            using var tokenSource = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(10000));
             var httpResponse = await http.PostAsync(url, value, tokenSource.Token);
 
             if (httpResponse.IsSuccessStatusCode)
@@ -220,8 +219,7 @@ public static class HttpClientExtenstions
                 url = url.Substring(1);
             }
 
-            var _timeout = TimeSpan.FromSeconds(10000);
-            using var tokenSource = new System.Threading.CancellationTokenSource(_timeout);
+            using var tokenSource = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(10000));
             var httpResponse = await http.PostAsync(url, value, tokenSource.Token);
 
             if (httpResponse.IsSuccessStatusCode)
