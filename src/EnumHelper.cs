@@ -35,14 +35,14 @@ namespace Sailor.AI.Shared
 
         public static string GetEnumName(Enum enumValue)
         {
-            var name = enumValue.GetType().GetMember(enumValue.ToString()).FirstOrDefault()?.GetCustomAttribute<DisplayAttribute>();
-            if (name == null)
+            var display = enumValue.GetType().GetMember(enumValue.ToString()).FirstOrDefault()?.GetCustomAttribute<DisplayAttribute>();
+            if (display == null)
             {
                 // Without [Display], this puts a space before every uppercase letter:
                 // "ActionRequired" gives "Action Required" and "PDFFile" gives "P D F File".
                 return string.Concat(enumValue.ToString().Select(y => char.IsUpper(y) ? $" {y}" : $"{y}")).TrimStart(' ');
             }
-            return name.GetName();
+            return display.GetName();
         }
 
         /// <summary>
