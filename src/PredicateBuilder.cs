@@ -25,10 +25,8 @@ public static class PredicateBuilder
     public static Expression<Func<T, bool>> OrAssign<T>(this Expression<Func<T, bool>> expr1, Expression<Func<T, bool>> expr2)
     {
         // Like |=, both sides are always evaluated; nothing is assigned, so any body works and the
-        // tested object is left unchanged.
-        var invokedExpr = Expression.Invoke(expr2, expr1.Parameters.Cast<Expression>());
-        return Expression.Lambda<Func<T, bool>>
-              (Expression.Or(expr1.Body, invokedExpr), expr1.Parameters);
+        // tested object is left unchanged. That is exactly Or.
+        return expr1.Or(expr2);
     }
 
     /// <summary>Creates a predicate expression from the specified lambda expressions by performing a bitwise OR semantics</summary>
